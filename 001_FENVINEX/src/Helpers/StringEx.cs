@@ -36,7 +36,7 @@ namespace FENVINEX.Helpers
         /// -1 if another definition keyword or the end of the text comes first. Lines are compared
         /// without trimming.
         /// </summary>
-        public static int FindContentStart(List<string> text, int lineNumber)
+        public static int FindContentStart(this List<string> text, int lineNumber)
         {
             while (lineNumber < text.Count)
             {
@@ -81,7 +81,7 @@ namespace FENVINEX.Helpers
         /// Returns the first line at which the running count of "{" minus "}" is back to zero, or
         /// -1 if it never is. A start line with no braces is returned at once.
         /// </summary>
-        public static int FindContentEnd(List<string> text, int lineNumber)
+        public static int FindContentEnd(this List<string> text, int lineNumber)
         {
             int curlyBraceCount = 0;
             while(lineNumber < text.Count)
@@ -101,7 +101,7 @@ namespace FENVINEX.Helpers
         /// Puts a space before every ASCII capital except the first character: "SplitCamelCase"
         /// gives "Split Camel Case", and "ABC" gives "A B C".
         /// </summary>
-        public static string SplitCamelCase(string text)
+        public static string SplitCamelCase(this string text)
         {
             List<char> myCharacters = new List<char>(text.ToCharArray());
             List<int> positions = new List<int>();

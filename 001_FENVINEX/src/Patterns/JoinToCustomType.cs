@@ -116,6 +116,92 @@ namespace FENVINEX.Patterns
         }
     }
 
+    /// <summary>
+    /// Joins messages from two input ports of type TInput1 and
+    /// TInput2 into a an object of type TOutput.
+    /// </summary>
+    /// <typeparam name="TInput1"></typeparam>
+    /// <typeparam name="TInput2"></typeparam>
+    /// <typeparam name="TOutput"></typeparam>
+    /// <remarks>
+    /// Every time this conponent recieves message on both input ports, 
+    /// it will generate a message on the Out_Output port.
+    /// </remarks>
+    public class JoinToCustomType<TInput1, TInput2, TOutput>
+    {
+        private readonly bool autoReset;
+        private TInput1 message1;
+        private bool message1Present;
+        private TInput2 message2;
+        private bool message2Present;
+        private readonly Func<TInput1, TInput2, TOutput> outputCtor;
+
+        /// <summary>
+        /// The public constructor does not reset. Once both inputs have arrived, every further
+        /// input emits again with the latest other value: a1, b1 then a2 gives (a1,b1) and then
+        /// (a2,b1).
+        /// </summary>
+        public JoinToCustomType() : this(false)
+        {
+        }
+
+        protected JoinToCustomType(bool autoReset)
+        {
+            this.autoReset = autoReset;
+            ConstructorInfo ctor = typeof(TOutput).GetConstructor(new Type[] { typeof(TInput1), typeof(TInput2) });
+            if (ctor == null)
+            {
+                throw new InvalidOperationException(string.Format(
+                    "Type {0} needs to have a constructor with two parameters of type {1} and {2} respectively.",
+                    typeof(TOutput),
+                    typeof(TInput1),
+                    typeof(TInput2)));
+            }
+            outputCtor = (x, y) =>
+            {
+                return (TOutput)ctor.Invoke(new object[] { x, y });
+            };
+        }
+
+        public event Action<TOutput> Out_Output;
+
+        public void In_Input1(TInput1 message)
+        {
+            message1 = message;
+            message1Present = true;
+            if (message2Present)
+            {
+                OutputResult();
+            }
+        }
+
+        public void In_Input2(TInput2 message)
+        {
+            message2 = message;
+            message2Present = true;
+            if (message1Present)
+            {
+                OutputResult();
+            }
+        }
+
+        private void OutputResult()
+        {
+            TOutput output = outputCtor(message1, message2);
+            if (autoReset)
+            {
+                ClearMessagePresence();
+            }
+            Out_Output(output);
+        }
+
+        protected void ClearMessagePresence()
+        {
+            message1Present = false;
+            message2Present = false;
+        }
+    }
+
 
 
     /// <summary>

@@ -92,6 +92,9 @@ namespace FENVINEX.Steps
                     }
                     else
                     {
+                        // The range starts at the header with no end, so later stages scan no
+                        // body and validators can still point at the header.
+                        flow.Range.StartLine = i;
                         var exception = new FDLException("Content of flow definition is missing", i+1, app.FlowText[i]);
                         app.ParseExceptions.Add(exception);
                         app.ErrorLogger.LogError(exception.ToString());

@@ -38,14 +38,24 @@ namespace FENVINEX
                 _AppDefinition.ProgressLogger = logger;
         }
 
+        /// <summary>
+        /// Level names for the logLevel argument of the constructors.
+        /// </summary>
+        public static class LogLevels
+        {
+            public const int All = 2;
+        }
+
         public void LoadFlowsFromString(string text)
         {
             // The converter hands its result to the parser through the event, so the handler must
             // be attached before In_Input is called or nothing gets parsed.
             FDLTextConverter textConverter = new FDLTextConverter();
             FDLParseFlow parser = new FDLParseFlow();
+            AppDefinition load = NewLoad();
             textConverter.Out_Output += parser.In_Input;
-            textConverter.In_Input(_AppDefinition, text);
+            textConverter.In_Input(load, text);
+            AddLoadedFlows(load);
         }
 
         /// <summary>
@@ -56,8 +66,37 @@ namespace FENVINEX
         {
             FDLFileLoader fileLoader = new FDLFileLoader();
             FDLParseFlow parser = new FDLParseFlow();
+            AppDefinition load = NewLoad();
             fileLoader.Out_Output += parser.In_Input;
-            fileLoader.In_Input(_AppDefinition, pathFileName);
+            fileLoader.In_Input(load, pathFileName);
+            AddLoadedFlows(load);
+        }
+
+        /// <summary>
+        /// Each load is parsed on its own definition, since the parsers scan the line ranges of
+        /// every flow they hold against the newly loaded text. Loggers and parse errors are shared.
+        /// </summary>
+        private AppDefinition NewLoad()
+        {
+            AppDefinition load = new AppDefinition();
+            load.ErrorLogger = _AppDefinition.ErrorLogger;
+            load.BasicLogger = _AppDefinition.BasicLogger;
+            load.ProgressLogger = _AppDefinition.ProgressLogger;
+            load.ParseExceptions = _AppDefinition.ParseExceptions;
+            return load;
+        }
+
+        /// <summary>
+        /// As within one text, a flow whose name was loaded before is logged and not stored.
+        /// </summary>
+        private void AddLoadedFlows(AppDefinition load)
+        {
+            _AppDefinition.FlowText = load.FlowText;
+            foreach (FDLFlowDefinition flow in load.FlowDefinitions.Values)
+            {
+                if (!_AppDefinition.FlowDefinitions.TryAdd(flow.Name, flow))
+                    _AppDefinition.ErrorLogger.LogError("Flow definition with duplicate name found: '{0}'", flow.Name);
+            }
         }
 
         public void AddPreparedStepInstance(string fdlNamespace, string fdlCustomName, object instance)

@@ -99,6 +99,10 @@ namespace FENVINEX.Steps
                             }
                             else i = intf.Range.EndLine;
                         }
+                        // The flow's interfaces range from the first interface line to the end of
+                        // the last one.
+                        if (flow.Interfaces.Range.StartLine == -1) flow.Interfaces.Range.StartLine = intf.LineNumber;
+                        flow.Interfaces.Range.EndLine = i;
                     }
                 }
                 app.ProgressLogger.LogInfo("{0} interfaces found.", flow.Interfaces.Collection.Count.ToString());

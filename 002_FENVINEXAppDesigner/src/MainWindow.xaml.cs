@@ -44,7 +44,7 @@ namespace FENVINEX.AppDesigner
             appBuilder.LoadFlowsFromString(Properties.Resources.FENVINEX_AppDesigner);
 
             AppConfig appConfig = new AppConfigHandler().GetAppConfig();
-            appBuilder.BuildApp(appConfig);
+            appBuilder.BuildApp(appConfig, appConfig);
         }
 
         #endregion

@@ -57,7 +57,7 @@ namespace FENVINEX.AppDesigner.Logic
                                     if (!interfaceDefinitions.ContainsKey(wireDefinition.Source.Pin))
                                     {
                                         FDLInterfaceDefinition interfaceDefinition = new FDLInterfaceDefinition();
-                                        interfaceDefinition.Direction = Directions.Output;
+                                        interfaceDefinition.Direction = Directions.Out;
                                         interfaceDefinition.Name = wireDefinition.Source.Pin;
 
                                         interfaceDefinitions.Add(interfaceDefinition.Name, interfaceDefinition);
@@ -69,7 +69,7 @@ namespace FENVINEX.AppDesigner.Logic
                                     if (!interfaceDefinitions.ContainsKey(wireDefinition.Target.Pin))
                                     {
                                         FDLInterfaceDefinition interfaceDefinition = new FDLInterfaceDefinition();
-                                        interfaceDefinition.Direction = Directions.Input;
+                                        interfaceDefinition.Direction = Directions.In;
                                         interfaceDefinition.Name = wireDefinition.Target.Pin;
 
                                         interfaceDefinitions.Add(interfaceDefinition.Name, interfaceDefinition);

@@ -23,9 +23,9 @@ namespace FENVINEX.AppDesigner.Presenters
         public void Initialize(object args)
         {
             MainWindow.Instance.listUsage.MouseDoubleClick += listUsage_MouseDoubleClick;
-            // Sorting needs a public BoardName property on the items; the sort runs on the view,
-            // not on the source collection.
-            MainWindow.Instance.listUsage.Items.SortDescriptions.Add(new SortDescription("BoardName", ListSortDirection.Ascending));
+            // The flows are sorted by their Name; the sort runs on the view, not on the source
+            // collection.
+            MainWindow.Instance.listUsage.Items.SortDescriptions.Add(new SortDescription("Name", ListSortDirection.Ascending));
         }
         private void listUsage_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {

@@ -62,8 +62,8 @@ namespace FENVINEX.AppDesigner.Tests
 
             scheduler.In_DocumentChanged("FlowDefinition: Draft {");
             Thread.Sleep(1000);
-            scheduler.In_DocumentChanged(string.Join(Environment.NewLine, "FlowDefinition: MainFlow {", "Step: A", "}"));
             DateTime lastChange = DateTime.Now;
+            scheduler.In_DocumentChanged(string.Join(Environment.NewLine, "FlowDefinition: MainFlow {", "Step: A", "}"));
 
             Assert.True(received.Wait(6000));
             Assert.True(DateTime.Now - lastChange >= TimeSpan.FromSeconds(2));

@@ -87,7 +87,8 @@ namespace FENVINEX
         }
 
         /// <summary>
-        /// As within one text, a flow whose name was loaded before is logged and not stored.
+        /// As within one text, a flow whose name was loaded before is recorded as a parse error
+        /// and not stored.
         /// </summary>
         private void AddLoadedFlows(AppDefinition load)
         {
@@ -95,7 +96,11 @@ namespace FENVINEX
             foreach (FDLFlowDefinition flow in load.FlowDefinitions.Values)
             {
                 if (!_AppDefinition.FlowDefinitions.TryAdd(flow.Name, flow))
-                    _AppDefinition.ErrorLogger.LogError("Flow definition with duplicate name found: '{0}'", flow.Name);
+                {
+                    FDLException exception = new FDLException("Flow definition with duplicate name found!", flow.Range.StartLine + 1, load.FlowText[flow.Range.StartLine]);
+                    _AppDefinition.ParseExceptions.Add(exception);
+                    _AppDefinition.ErrorLogger.LogError(exception.ToString());
+                }
             }
         }
 

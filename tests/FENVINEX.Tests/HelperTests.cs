@@ -30,7 +30,7 @@ namespace FENVINEX.Tests
         public void LineConverter_ReadsStepsAndAttributes_AndRejectsMalformedAttributes()
         {
             AppDefinition app = new AppDefinition();
-            app.FlowText = new List<string> { "Step: Reader => MyReader {", "Flow: Sub =>", "a=\"1\" b = \"2\"", "Caption = \"Hi\" x", "Caption \"Hi\"", "Caption = Hi" };
+            app.FlowText = new List<string> { "Step: Reader => MyReader {", "Flow: Sub =>", "a=\"1\" b = \"2\"", "Caption = \"Hi\" x", "Caption \"Hi\"", "Caption = Hi", "Query = \"a=b\"" };
 
             FDLStepDefinition step = LineConverter.ToStepDefinition(app, 0);
             FDLStepDefinition flow = LineConverter.ToStepDefinition(app, 1);
@@ -43,6 +43,7 @@ namespace FENVINEX.Tests
             Assert.Null(LineConverter.ToAttribute(app, 0));
             Assert.Null(LineConverter.ToAttribute(app, 4));
             Assert.Null(LineConverter.ToAttribute(app, 5));
+            Assert.Equal("a=b", LineConverter.ToAttribute(app, 6).Value);
         }
     }
 }

@@ -90,7 +90,7 @@ namespace FENVINEX.Tests
             File.Delete(file);
 
             AppDefinition app = builder._AppDefinition;
-            Assert.Equal("The given filename doesn't exist!", app.ParseExceptions.Single().Message);
+            Assert.Equal(new[] { "The given filename doesn't exist!", "Flow definition with duplicate name found!" }, app.ParseExceptions.Select(e => e.Message));
             Assert.Equal(new[] { "A" }, app.FlowDefinitions["MainFlow"].Steps.Collection.Keys);
         }
     }

@@ -106,7 +106,7 @@ namespace FENVINEX.Helpers
                     app.ErrorLogger.LogError(exc.ToString());
                     return null;
                 }
-                string[] parts = app.FlowText[lineNumber].Split(new string[] { "=" }, StringSplitOptions.None);
+                string[] parts = app.FlowText[lineNumber].Split(new string[] { "=" }, 2, StringSplitOptions.None);
 
                 FDLAttribute attribute = new FDLAttribute();
                 attribute.Name = parts[0].Replace("{", string.Empty).Trim();

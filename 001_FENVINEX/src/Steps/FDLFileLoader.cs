@@ -65,7 +65,7 @@ namespace FENVINEX.Steps
                 var flowLines = File.ReadAllLines(pathFileName);
                 app.FlowText = new List<string>(flowLines);
                 var result = DateTime.Now - time;
-                app.BasicLogger.LogInfo("Finished reading file in {0} ms.", result.Milliseconds.ToString());
+                app.BasicLogger.LogInfo("Finished reading file in {0} ms.", ((long) result.TotalMilliseconds).ToString());
                 outOutput(app);
             }
         }

@@ -61,9 +61,8 @@ namespace FENVINEX.Steps
                     // Add to app-definition..
                     if (app.FlowDefinitions.ContainsKey(flow.Name))
                     {
-                        // This duplicate error is logged but not added to ParseExceptions, unlike
-                        // the other errors here.
                         var exception = new FDLException("Flow definition with duplicate name found!", i+1, app.FlowText[i]);
+                        app.ParseExceptions.Add(exception);
                         app.ErrorLogger.LogError(exception.ToString());
                     }
                     else
@@ -108,7 +107,7 @@ namespace FENVINEX.Steps
                 }
             }
             var result = DateTime.Now - time;
-            app.BasicLogger.LogInfo("Finished parsing {0} flow definitions in {1} ms.", app.FlowDefinitions.Count.ToString(), result.Milliseconds.ToString());
+            app.BasicLogger.LogInfo("Finished parsing {0} flow definitions in {1} ms.", app.FlowDefinitions.Count.ToString(), ((long) result.TotalMilliseconds).ToString());
             outOutput(app);
         }
 

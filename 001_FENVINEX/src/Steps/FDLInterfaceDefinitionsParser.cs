@@ -66,9 +66,7 @@ namespace FENVINEX.Steps
                             if (intf.Direction == Directions.In) ex = new FDLException("Incoming interface with duplicate name found!", i + 1, app.FlowText[i]);
                             else ex = new FDLException("Outgoing interface with duplicate name found!", i + 1, app.FlowText[i]);
                             app.ParseExceptions.Add(ex);
-                            // This parser logs its errors through ProgressLogger, not ErrorLogger
-                            // like the other stages.
-                            app.ProgressLogger.LogError(ex.ToString());
+                            app.ErrorLogger.LogError(ex.ToString());
                         }
                         else
                         {
@@ -95,7 +93,7 @@ namespace FENVINEX.Steps
                                 // block should end.
                                 var ex = new FDLException("End of interface definition is missing", i + 1, app.FlowText[i]);
                                 app.ParseExceptions.Add(ex);
-                                app.ProgressLogger.LogError(ex.ToString());
+                                app.ErrorLogger.LogError(ex.ToString());
                             }
                             else i = intf.Range.EndLine;
                         }
@@ -108,7 +106,7 @@ namespace FENVINEX.Steps
                 app.ProgressLogger.LogInfo("{0} interfaces found.", flow.Interfaces.Collection.Count.ToString());
             }
             var result = DateTime.Now - time;
-            app.BasicLogger.LogInfo("Finished parsing interfaces in {0} ms.", result.Milliseconds.ToString());
+            app.BasicLogger.LogInfo("Finished parsing interfaces in {0} ms.", ((long) result.TotalMilliseconds).ToString());
             outOutput(app);
         }
 

@@ -100,7 +100,7 @@ namespace FENVINEX.Steps
                 app.ProgressLogger.LogInfo("{0} remarks found.", flow.Remarks.Collection.Count.ToString());
             }
             var result = DateTime.Now - time;
-            app.BasicLogger.LogInfo("Finished finding remarks in {0} ms.", result.Milliseconds.ToString());
+            app.BasicLogger.LogInfo("Finished finding remarks in {0} ms.", ((long) result.TotalMilliseconds).ToString());
             outOutput(app);
         }
 

@@ -47,7 +47,7 @@ namespace FENVINEX.Steps
                 ex = new FDLException("Step with duplicate name found!", i + 1, app.FlowText[i]);
               
               app.ParseExceptions.Add(ex);
-              app.ProgressLogger.LogError(ex.ToString());
+              app.ErrorLogger.LogError(ex.ToString());
             }
             else
             {
@@ -81,7 +81,7 @@ namespace FENVINEX.Steps
               {
                 FDLException ex = new FDLException("End of step definition is missing", i + 1, app.FlowText[i]);
                 app.ParseExceptions.Add(ex);
-                app.ProgressLogger.LogError(ex.ToString());                
+                app.ErrorLogger.LogError(ex.ToString());                
               }
             }
             else

@@ -67,8 +67,7 @@ namespace FENVINEX.Steps
                 app.ErrorLogger.LogError(exception.ToString());
             }
             var result = DateTime.Now - time;
-            // TimeSpan.Milliseconds is only the 0-999 component; a run of 1.2 s logs 200.
-            app.BasicLogger.LogInfo("Finished converting text in {0} ms.", result.Milliseconds.ToString());
+            app.BasicLogger.LogInfo("Finished converting text in {0} ms.", ((long) result.TotalMilliseconds).ToString());
             // Throws NullReferenceException if no handler is subscribed.
             outOutput(app);
         }

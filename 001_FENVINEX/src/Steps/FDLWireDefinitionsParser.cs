@@ -86,7 +86,7 @@ namespace FENVINEX.Steps
                                 // inside the unclosed block.
                                 var ex = new FDLException("End of wire definition is missing", i + 1, app.FlowText[i]);
                                 app.ParseExceptions.Add(ex);
-                                app.ProgressLogger.LogError(ex.ToString());
+                                app.ErrorLogger.LogError(ex.ToString());
                             }
                             else i = wire.Range.EndLine;
                         }
@@ -95,7 +95,7 @@ namespace FENVINEX.Steps
                 app.ProgressLogger.LogInfo("{0} connections found.", flow.Wires.Collection.Count.ToString());
             }
             var result = DateTime.Now - time;
-            app.BasicLogger.LogInfo("Finished finding wires in {0} ms.", result.Milliseconds.ToString());
+            app.BasicLogger.LogInfo("Finished finding wires in {0} ms.", ((long) result.TotalMilliseconds).ToString());
             // Raised even if errors were recorded; later stages must check ParseExceptions.
             outOutput(app);
         }

@@ -135,7 +135,7 @@ namespace FENVINEX.Steps
             (stepDefinition.LineNumber + 1).ToString());
           
           app.ErrorLogger.LogError(msg);
-          throw new ArgumentException(stepDefinition.TypeName, msg);
+          throw new ArgumentException(msg, stepDefinition.TypeName);
         }
         else
         {
@@ -149,7 +149,7 @@ namespace FENVINEX.Steps
             msg += string.Format("[{0}]", stepType.ToString());
           }
 
-          throw new ArgumentOutOfRangeException(msg);
+          throw new ArgumentOutOfRangeException(stepDefinition.TypeName, msg);
         }
       }
     }

@@ -69,7 +69,7 @@ namespace FENVINEX.Steps
                 }
             }
             var result = DateTime.Now - time;
-            app.BasicLogger.LogInfo("Finished configuring steps in {0} ms.", result.Milliseconds.ToString());
+            app.BasicLogger.LogInfo("Finished configuring steps in {0} ms.", ((long) result.TotalMilliseconds).ToString());
             outOutput(app);
         }
 

@@ -12,7 +12,8 @@ namespace FENVINEX.AppDesigner.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // A null value throws here, since ToString is called without a check.
+            // A null value, as while data is not yet loaded, shows as empty text.
+            if (value == null) return string.Empty;
             return value.ToString().Trim();
         }
 

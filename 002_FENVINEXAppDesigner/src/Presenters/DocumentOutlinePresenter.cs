@@ -114,8 +114,12 @@ namespace FENVINEX.AppDesigner.Presenters
 
                                 item2.Expanded += new RoutedEventHandler(TreeViewItem_Expanded);
                                 // Expanding at once loads the whole nesting recursively; a flow
-                                // that contains itself would recurse without end.
-                                item2.IsExpanded = true;
+                                // that already stands above it stays collapsed, so a flow that
+                                // contains itself is not expanded without end.
+                                bool isAncestor = false;
+                                for (TreeViewItem parent = item; parent != null; parent = parent.Parent as TreeViewItem)
+                                    if (((FDLStepDefinition)parent.Tag).TypeName == child.TypeName) isAncestor = true;
+                                item2.IsExpanded = !isAncestor;
                             }
                         }
                     }

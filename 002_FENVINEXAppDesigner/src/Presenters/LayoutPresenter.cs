@@ -33,8 +33,9 @@ namespace FENVINEX.AppDesigner.Presenters
         /// </summary>
         private void buttonSizeMinus_Click(object sender, RoutedEventArgs e)
         {
-            // No lower bound is applied here; repeated clicks keep subtracting.
-            MainWindow.Instance.textEditor.FontSize -= 1;
+            // A font size must stay above zero, so the step that would reach it is not taken.
+            if (MainWindow.Instance.textEditor.FontSize > 1)
+                MainWindow.Instance.textEditor.FontSize -= 1;
             AppConfig.Instance.SetValue("FontSize",MainWindow.Instance.textEditor.FontSize);
         }
 

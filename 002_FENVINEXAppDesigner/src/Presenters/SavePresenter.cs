@@ -43,7 +43,7 @@ namespace FENVINEX.AppDesigner.Presenters
 
         private void buttonSave_Click(object sender, RoutedEventArgs e)
         {
-            // FileName is not checked here. Save is disabled only until the document gets a name.
+            // FileName is not checked here. Save is disabled while the document has no name.
             if (_Document.Text!=null)
                 File.WriteAllText(_Document.FileName, _Document.Text);
         }
@@ -63,7 +63,10 @@ namespace FENVINEX.AppDesigner.Presenters
                 MainWindow.Instance.buttonSave.IsEnabled = false;
             }
             else
+            {
                 MainWindow.Instance.Title = "EBC.AppDesigner: " + _Document.FileName;
+                MainWindow.Instance.buttonSave.IsEnabled = true;
+            }
         }
 
         #endregion

@@ -80,26 +80,22 @@ namespace FENVINEX.AppDesigner.Validators
                             document.Application.ParseExceptions.Add(exception);
                         }
                     }
-                    else
+                    // Checked for every wire, so a wire from In directly to Out has both sides checked.
+                    if (wire.Target.Step == "Out")
                     {
-                        // Only reached when the source is not In, so a wire from In directly to
-                        // Out has only its source side checked.
-                        if (wire.Target.Step == "Out")
+                        if (flowDefinition.Interfaces.Collection.ContainsKey(wire.Target.Pin))
                         {
-                            if (flowDefinition.Interfaces.Collection.ContainsKey(wire.Target.Pin))
+                            FDLInterfaceDefinition interfaceDefinition = flowDefinition.Interfaces.Collection[wire.Target.Pin];
+                            if (interfaceDefinition.Direction == Directions.In)
                             {
-                                FDLInterfaceDefinition interfaceDefinition = flowDefinition.Interfaces.Collection[wire.Target.Pin];
-                                if (interfaceDefinition.Direction == Directions.In)
-                                {
-                                    FDLException exception = new FDLException("Wire uses interface with wrong direction!", wire.LineNumber + 1, document.Lines[wire.LineNumber]);
-                                    document.Application.ParseExceptions.Add(exception);
-                                }
-                            }
-                            else
-                            {
-                                FDLException exception = new FDLException("Wire uses unknown interface!", wire.LineNumber + 1, document.Lines[wire.LineNumber]);
+                                FDLException exception = new FDLException("Wire uses interface with wrong direction!", wire.LineNumber + 1, document.Lines[wire.LineNumber]);
                                 document.Application.ParseExceptions.Add(exception);
                             }
+                        }
+                        else
+                        {
+                            FDLException exception = new FDLException("Wire uses unknown interface!", wire.LineNumber + 1, document.Lines[wire.LineNumber]);
+                            document.Application.ParseExceptions.Add(exception);
                         }
                     }
                 }

@@ -80,7 +80,8 @@ namespace FENVINEX.AppDesigner.Validators
                             document.Application.ParseExceptions.Add(exception);
                         }
                     }
-                    // Checked for every wire, so a wire from In directly to Out has both sides checked.
+                    // Checked for every wire, so a wire from In directly to Out has both sides
+                    // checked.
                     if (wire.Target.Step == "Out")
                     {
                         if (flowDefinition.Interfaces.Collection.ContainsKey(wire.Target.Pin))

@@ -11,33 +11,7 @@ namespace FENVINEX.Steps
     {
         #region Out_Output
 
-        private Action<AppDefinition> outOutput;
-
-        public event Action<AppDefinition> Out_Output
-        {
-            add
-            {
-                Action<AppDefinition> handler = outOutput;
-                Action<AppDefinition> handler2;
-                do
-                {
-                    handler2 = handler;
-                    Action<AppDefinition> value2 = (Action<AppDefinition>)Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<Action<AppDefinition>>(ref outOutput, value2, handler2);
-                } while (handler != handler2);
-            }
-            remove
-            {
-                Action<AppDefinition> handler = outOutput;
-                Action<AppDefinition> handler2;
-                do
-                {
-                    handler2 = handler;
-                    Action<AppDefinition> value2 = (Action<AppDefinition>)Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<Action<AppDefinition>>(ref outOutput, value2, handler2);
-                } while (handler != handler2);
-            }
-        }
+        public event Action<AppDefinition> Out_Output;
 
         #endregion
 
@@ -101,7 +75,7 @@ namespace FENVINEX.Steps
             }
             var result = DateTime.Now - time;
             app.BasicLogger.LogInfo("Finished finding remarks in {0} ms.", ((long) result.TotalMilliseconds).ToString());
-            outOutput(app);
+            Out_Output(app);
         }
 
         #endregion

@@ -120,10 +120,10 @@ namespace FENVINEX
         /// </summary>
         public void AddPreparedStepInstance(string fdlNamespace, object instance)
         {
-            string name_1 = instance.GetType().ToString();
-            string[] name_2 = name_1.Split(new string[] {"."}, StringSplitOptions.None);
-            string name_3 = name_2[name_2.Length - 1];
-            StepInstance stepinstance = new StepInstance(fdlNamespace, name_3);
+            string typeName = instance.GetType().ToString();
+            string[] typeNameParts = typeName.Split(new string[] {"."}, StringSplitOptions.None);
+            string customName = typeNameParts[typeNameParts.Length - 1];
+            StepInstance stepinstance = new StepInstance(fdlNamespace, customName);
             stepinstance.StepObject = instance;
             stepinstance.StepType = instance.GetType();
             _AppDefinition.PreparedInstances.Add(stepinstance.FullName, stepinstance);

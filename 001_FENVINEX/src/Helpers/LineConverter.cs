@@ -16,7 +16,7 @@ namespace FENVINEX.Helpers
         /// Group 1 is the attribute name and group 6 is the text between the quotes, so a value
         /// cannot itself contain a quote.
         /// </summary>
-        private static Regex _AttributeExpresseion = new Regex(@"(\w+)(\s*)(=)(\s*)("")([^""]*)("")", RegexOptions.Singleline);
+        private static Regex _AttributeExpression = new Regex(@"(\w+)(\s*)(=)(\s*)("")([^""]*)("")", RegexOptions.Singleline);
 
         public static string ToFlowDefinitionName(string line)
         {
@@ -60,14 +60,14 @@ namespace FENVINEX.Helpers
             return result;
         }
 
-        public static IEnumerable<FENVINEX.DataTypes.FDLAttribute> ToAttributes(AppDefinition app, int lineNumber)
+        public static IEnumerable<FDLAttribute> ToAttributes(AppDefinition app, int lineNumber)
         {
             List<FDLAttribute> attributes = new List<FDLAttribute>();
             FDLAttribute attribute;
 
             // Collects every name="value" pair on the line, so `a="1" b = "2"` gives two
             // attributes. A line with no pair gives an empty list.
-            foreach (Match match in _AttributeExpresseion.Matches(app.FlowText[lineNumber]))
+            foreach (Match match in _AttributeExpression.Matches(app.FlowText[lineNumber]))
             {
                 attribute = new FDLAttribute();
                 attribute.LineNumber = lineNumber;

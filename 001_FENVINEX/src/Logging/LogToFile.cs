@@ -62,12 +62,12 @@ namespace FENVINEX.Logging
             // items and cannot make string.Format throw.
             if (args.Length == 0)
             {
-                Log(FENVINEX.Logging.Category.Info, message);
+                Log(Category.Info, message);
             }
             else
             {
                 string messageString = string.Format(message, args);
-                Log(FENVINEX.Logging.Category.Info, messageString);
+                Log(Category.Info, messageString);
             }
         }
 
@@ -75,12 +75,12 @@ namespace FENVINEX.Logging
         {
             if (args.Length == 0)
             {
-                Log(FENVINEX.Logging.Category.Warning, message);
+                Log(Category.Warning, message);
             }
             else
             {
                 string messageString = string.Format(message, args);
-                Log(FENVINEX.Logging.Category.Warning, messageString);
+                Log(Category.Warning, messageString);
             }
         }
 
@@ -88,12 +88,12 @@ namespace FENVINEX.Logging
         {
             if (args.Length == 0)
             {
-                Log(FENVINEX.Logging.Category.Error, message);
+                Log(Category.Error, message);
             }
             else
             {
                 string messageString = string.Format(message, args);
-                Log(FENVINEX.Logging.Category.Error, messageString);
+                Log(Category.Error, messageString);
             }
         }
     }

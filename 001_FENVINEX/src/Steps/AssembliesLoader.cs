@@ -49,7 +49,7 @@ namespace FENVINEX.Steps
                         app.ProgressLogger.LogInfo("Load assembly to AppDomain: '{0}'", info.FullName);
                         // LoadFrom uses the load-from context; the result is not kept, the load
                         // itself is the purpose.
-                        Assembly loadedAssembly = Assembly.LoadFrom(info.FullName);
+                        Assembly.LoadFrom(info.FullName);
                         assembliesLoaded++;
                     }
                     catch (BadImageFormatException excp)

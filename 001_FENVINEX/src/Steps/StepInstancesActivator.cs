@@ -28,7 +28,7 @@ namespace FENVINEX.Steps
       DateTime startTime = DateTime.Now;
 
       FDLFlowDefinition mainFlow = app.FlowDefinitions["MainFlow"];
-      ActiveStepInstances(app, "MainFlow", mainFlow);
+      ActivateStepInstances(app, "MainFlow", mainFlow);
       
       TimeSpan takenTime = DateTime.Now - startTime;
       app.BasicLogger.LogInfo("Finished activating step instances in {0} ms.", takenTime.TotalMilliseconds.ToString("0"));
@@ -36,7 +36,7 @@ namespace FENVINEX.Steps
       Out_Output(app);
     }
 
-    private void ActiveStepInstances(AppDefinition app, string currentNamespace, FDLFlowDefinition currentFlowDefinition)
+    private void ActivateStepInstances(AppDefinition app, string currentNamespace, FDLFlowDefinition currentFlowDefinition)
     {
       app.ProgressLogger.LogInfo("Start building step instances of flow '{0}'", currentFlowDefinition.Name);
 
@@ -47,7 +47,7 @@ namespace FENVINEX.Steps
           FDLFlowDefinition subFlow = app.FlowDefinitions[step.TypeName];
           string newNameSpace = currentNamespace + "." + step.CustomName;
 
-          ActiveStepInstances(app, newNameSpace, subFlow);
+          ActivateStepInstances(app, newNameSpace, subFlow);
         }
         else
         {
@@ -112,12 +112,10 @@ namespace FENVINEX.Steps
         // Dynamic assemblies are skipped because GetExportedTypes is not supported on them.
         if (asm.IsDynamic == false)
         {
-          foreach (var type in asm.GetExportedTypes())
+          foreach (Type type in asm.GetExportedTypes())
           {
-            Type t = type as Type;
-
-            if (t.ToString().EndsWith(typeToSearch))
-              typeList.Add(t);
+            if (type.ToString().EndsWith(typeToSearch))
+              typeList.Add(type);
           }
         }
       }
@@ -142,9 +140,8 @@ namespace FENVINEX.Steps
           msg = string.Format("The type name '{0}' is'nt unique! Possible types: ", stepDefinition.TypeName);
           app.ErrorLogger.LogError(msg);
           
-          foreach (var t in typeList)
+          foreach (Type stepType in typeList)
           {
-            Type stepType = t as Type;
             app.ErrorLogger.LogError(stepType.ToString());
             msg += string.Format("[{0}]", stepType.ToString());
           }

@@ -11,7 +11,7 @@ namespace FENVINEX.AppDesigner.DataTypes
     public class ChartDefinition
     {
         private Grid _Parent;
-        private FDLFlowDefinition _FlowDefintion;
+        private FDLFlowDefinition _FlowDefinition;
         private Dictionary<string, TextBlock> _Remarks;
         private Dictionary<string, Border> _Interfaces;
         private Dictionary<string, Border> _Steps;
@@ -22,10 +22,10 @@ namespace FENVINEX.AppDesigner.DataTypes
             private set { _Parent = value; }
         }
 
-        public FDLFlowDefinition FlowDefintion
+        public FDLFlowDefinition FlowDefinition
         {
-            get { return _FlowDefintion; }
-            private set { _FlowDefintion = value; }
+            get { return _FlowDefinition; }
+            private set { _FlowDefinition = value; }
         }
 
         public Dictionary<string, TextBlock> Remarks
@@ -53,7 +53,7 @@ namespace FENVINEX.AppDesigner.DataTypes
         public ChartDefinition(Grid parent, FDLFlowDefinition flowDefinition)
         {
             Parent = parent;
-            FlowDefintion = flowDefinition;
+            FlowDefinition = flowDefinition;
             Remarks = new Dictionary<string, TextBlock>();
             Interfaces = new Dictionary<string, Border>();
             Steps = new Dictionary<string, Border>();

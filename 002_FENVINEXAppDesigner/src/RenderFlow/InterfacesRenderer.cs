@@ -29,7 +29,7 @@ namespace FENVINEX.AppDesigner.RenderFlow
                 SolidColorBrush lightGreenBrush = new SolidColorBrush(Colors.LightGreen);
                 Thickness thickness = new Thickness(2);
                 CornerRadius cornerRadius = new CornerRadius(8);
-                foreach (var interfaceDefinition in chartDefinition.FlowDefintion.Interfaces.Collection.Values)
+                foreach (var interfaceDefinition in chartDefinition.FlowDefinition.Interfaces.Collection.Values)
                 {
                     TextBlock textBlock = new TextBlock();
                     textBlock.Text = interfaceDefinition.Name;

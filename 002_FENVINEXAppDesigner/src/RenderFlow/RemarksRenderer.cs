@@ -28,7 +28,7 @@ namespace FENVINEX.AppDesigner.RenderFlow
             Thickness thickness = new Thickness(1);
             Thickness padding = new Thickness(2);
 
-            foreach (var remarkDefinition in chartDefinition.FlowDefintion.Remarks.Collection.Values)
+            foreach (var remarkDefinition in chartDefinition.FlowDefinition.Remarks.Collection.Values)
             {
                 TextBlock textBlock = new TextBlock();
                 textBlock.Padding = padding;

@@ -37,7 +37,7 @@ namespace FENVINEX.AppDesigner.RenderFlow
             Thickness thickThickness = new Thickness(2);
             CornerRadius cornerRadius = new CornerRadius(4);
 
-            foreach (var stepdefinition in chartDefinition.FlowDefintion.Steps.Collection.Values)
+            foreach (var stepdefinition in chartDefinition.FlowDefinition.Steps.Collection.Values)
             {
                 TextBlock textBlock = new TextBlock();
                 // When a step has a custom name unlike its type, both are shown, for example

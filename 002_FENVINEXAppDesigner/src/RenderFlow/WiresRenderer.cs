@@ -23,29 +23,29 @@ namespace FENVINEX.AppDesigner.RenderFlow
             }
 
 
-            foreach (var wire in chartDefinition.FlowDefintion.Wires.Collection)
+            foreach (var wire in chartDefinition.FlowDefinition.Wires.Collection)
             {
-                Border targetBorder = null;
                 Border sourceBorder = null;
+                Border targetBorder = null;
                 // Step "In" means the wire starts at an input interface pin; otherwise the step
                 // name is looked up among steps.
                 if (wire.Source.Step == "In" && chartDefinition.Interfaces.ContainsKey(wire.Source.Pin))
-                    targetBorder = chartDefinition.Interfaces[wire.Source.Pin];
+                    sourceBorder = chartDefinition.Interfaces[wire.Source.Pin];
                 else if (chartDefinition.Steps.ContainsKey(wire.Source.Step))
-                    targetBorder = chartDefinition.Steps[wire.Source.Step];
+                    sourceBorder = chartDefinition.Steps[wire.Source.Step];
 
                 // Step "Out" means the wire ends at an output interface pin.
                 if (wire.Target.Step == "Out" && chartDefinition.Interfaces.ContainsKey(wire.Target.Pin))
-                    sourceBorder = chartDefinition.Interfaces[wire.Target.Pin];
+                    targetBorder = chartDefinition.Interfaces[wire.Target.Pin];
                 else if (chartDefinition.Steps.ContainsKey(wire.Target.Step))
-                    sourceBorder = chartDefinition.Steps[wire.Target.Step];
+                    targetBorder = chartDefinition.Steps[wire.Target.Step];
 
                 // Wires whose endpoints match no drawn box are skipped without error.
-                if (targetBorder != null && sourceBorder != null)
+                if (sourceBorder != null && targetBorder != null)
                 {
 
-                    Line linie = new Line();
-                    linie.Stroke = Brushes.DarkCyan;
+                    Line line = new Line();
+                    line.Stroke = Brushes.DarkCyan;
 
                     // An explicit SourceEdge picks the midpoint of that side; an unknown value
                     // leaves X1,Y1 at 0.
@@ -55,25 +55,25 @@ namespace FENVINEX.AppDesigner.RenderFlow
 
                         if (sourceEdge == "Left")
                         {
-                            linie.X1 = targetBorder.Margin.Left;
+                            line.X1 = sourceBorder.Margin.Left;
                             // Width and Height must be set by SetSize; if they are NaN the line
                             // coordinates become NaN.
-                            linie.Y1 = targetBorder.Margin.Top + targetBorder.Height / 2;
+                            line.Y1 = sourceBorder.Margin.Top + sourceBorder.Height / 2;
                         }
                         else if (sourceEdge == "Top")
                         {
-                            linie.X1 = targetBorder.Margin.Left + targetBorder.Width / 2;
-                            linie.Y1 = targetBorder.Margin.Top;
+                            line.X1 = sourceBorder.Margin.Left + sourceBorder.Width / 2;
+                            line.Y1 = sourceBorder.Margin.Top;
                         }
                         else if (sourceEdge == "Right")
                         {
-                            linie.X1 = targetBorder.Margin.Left + targetBorder.Width;
-                            linie.Y1 = targetBorder.Margin.Top + targetBorder.Height / 2;
+                            line.X1 = sourceBorder.Margin.Left + sourceBorder.Width;
+                            line.Y1 = sourceBorder.Margin.Top + sourceBorder.Height / 2;
                         }
                         else if (sourceEdge == "Bottom")
                         {
-                            linie.X1 = targetBorder.Margin.Left + targetBorder.Width / 2;
-                            linie.Y1 = targetBorder.Margin.Top + targetBorder.Height;
+                            line.X1 = sourceBorder.Margin.Left + sourceBorder.Width / 2;
+                            line.Y1 = sourceBorder.Margin.Top + sourceBorder.Height;
                         }
                     }
                     else
@@ -81,21 +81,21 @@ namespace FENVINEX.AppDesigner.RenderFlow
                         // With no SourceEdge, the start side faces the other box: same left edge
                         // uses the centre, box to the left uses its right edge, otherwise its left
                         // edge.
-                        if (targetBorder.Margin.Left == sourceBorder.Margin.Left)
-                            linie.X1 = targetBorder.Margin.Left + targetBorder.Width / 2;
-                        else if (targetBorder.Margin.Left < sourceBorder.Margin.Left)
-                            linie.X1 = targetBorder.Margin.Left + targetBorder.Width;
+                        if (sourceBorder.Margin.Left == targetBorder.Margin.Left)
+                            line.X1 = sourceBorder.Margin.Left + sourceBorder.Width / 2;
+                        else if (sourceBorder.Margin.Left < targetBorder.Margin.Left)
+                            line.X1 = sourceBorder.Margin.Left + sourceBorder.Width;
                         else
-                            linie.X1 = targetBorder.Margin.Left;
+                            line.X1 = sourceBorder.Margin.Left;
 
                         // Same rule vertically: equal tops use the middle, a higher box uses its
                         // bottom edge.
-                        if (targetBorder.Margin.Top == sourceBorder.Margin.Top)
-                            linie.Y1 = targetBorder.Margin.Top + targetBorder.Height / 2;
-                        else if (targetBorder.Margin.Top < sourceBorder.Margin.Top)
-                            linie.Y1 = targetBorder.Margin.Top + targetBorder.Height;
+                        if (sourceBorder.Margin.Top == targetBorder.Margin.Top)
+                            line.Y1 = sourceBorder.Margin.Top + sourceBorder.Height / 2;
+                        else if (sourceBorder.Margin.Top < targetBorder.Margin.Top)
+                            line.Y1 = sourceBorder.Margin.Top + sourceBorder.Height;
                         else
-                            linie.Y1 = targetBorder.Margin.Top;
+                            line.Y1 = sourceBorder.Margin.Top;
 
                     }
 
@@ -108,23 +108,23 @@ namespace FENVINEX.AppDesigner.RenderFlow
 
                         if (targetEdge == "Left")
                         {
-                            linie.X2 = sourceBorder.Margin.Left;
-                            linie.Y2 = sourceBorder.Margin.Top + sourceBorder.Height / 2;
+                            line.X2 = targetBorder.Margin.Left;
+                            line.Y2 = targetBorder.Margin.Top + targetBorder.Height / 2;
                         }
                         else if (targetEdge == "Top")
                         {
-                            linie.X2 = sourceBorder.Margin.Left + sourceBorder.Width / 2;
-                            linie.Y2 = sourceBorder.Margin.Top;
+                            line.X2 = targetBorder.Margin.Left + targetBorder.Width / 2;
+                            line.Y2 = targetBorder.Margin.Top;
                         }
                         else if (targetEdge == "Right")
                         {
-                            linie.X2 = sourceBorder.Margin.Left + sourceBorder.Width;
-                            linie.Y2 = sourceBorder.Margin.Top + sourceBorder.Height / 2;
+                            line.X2 = targetBorder.Margin.Left + targetBorder.Width;
+                            line.Y2 = targetBorder.Margin.Top + targetBorder.Height / 2;
                         }
                         else if (targetEdge == "Bottom")
                         {
-                            linie.X2 = sourceBorder.Margin.Left + sourceBorder.Width / 2;
-                            linie.Y2 = sourceBorder.Margin.Top + sourceBorder.Height;
+                            line.X2 = targetBorder.Margin.Left + targetBorder.Width / 2;
+                            line.Y2 = targetBorder.Margin.Top + targetBorder.Height;
                         }
                     }
                     else
@@ -132,81 +132,81 @@ namespace FENVINEX.AppDesigner.RenderFlow
                         // Left is the default entry side, overridden below as the positions
                         // dictate.
                         targetEdge = "Left";
-                        if (targetBorder.Margin.Left == sourceBorder.Margin.Left)
+                        if (sourceBorder.Margin.Left == targetBorder.Margin.Left)
                         {
-                            linie.X2 = linie.X1;
+                            line.X2 = line.X1;
                             // Y2 is still 0 here because it is only set further down, so this test
                             // compares against 0, not the final end point.
-                            if (linie.Y2 > linie.Y1)
+                            if (line.Y2 > line.Y1)
                                 targetEdge = "Top";
                             else
                                 targetEdge = "Bottom";
                         }
-                        else if (targetBorder.Margin.Left < sourceBorder.Margin.Left)
-                            linie.X2 = sourceBorder.Margin.Left;
+                        else if (sourceBorder.Margin.Left < targetBorder.Margin.Left)
+                            line.X2 = targetBorder.Margin.Left;
                         else
                         {
-                            linie.X2 = sourceBorder.Margin.Left + sourceBorder.Width;
+                            line.X2 = targetBorder.Margin.Left + targetBorder.Width;
                             targetEdge = "Right";
                         }
 
 
                         // The vertical test runs after the horizontal one and overwrites
                         // targetEdge, so Top or Bottom wins whenever the tops differ.
-                        if (targetBorder.Margin.Top == sourceBorder.Margin.Top)
+                        if (sourceBorder.Margin.Top == targetBorder.Margin.Top)
                         {
                             // For equal tops the line is horizontal, and when it runs right to
                             // left it enters on the Right side.
-                            linie.Y2 = linie.Y1;
-                            if (linie.X2 < linie.X1)
+                            line.Y2 = line.Y1;
+                            if (line.X2 < line.X1)
                             {
                                 targetEdge = "Right";
                             }
                         }
-                        else if (targetBorder.Margin.Top < sourceBorder.Margin.Top)
+                        else if (sourceBorder.Margin.Top < targetBorder.Margin.Top)
                         {
-                            linie.Y2 = sourceBorder.Margin.Top;
+                            line.Y2 = targetBorder.Margin.Top;
                             targetEdge = "Top";
                         }
                         else
                         {
-                            linie.Y2 = sourceBorder.Margin.Top + sourceBorder.Height;
+                            line.Y2 = targetBorder.Margin.Top + targetBorder.Height;
                             targetEdge = "Bottom";
                         }
                     }
-                    linie.HorizontalAlignment = HorizontalAlignment.Left;
-                    linie.VerticalAlignment = VerticalAlignment.Top;
-                    linie.StrokeThickness = 2;
+                    line.HorizontalAlignment = HorizontalAlignment.Left;
+                    line.VerticalAlignment = VerticalAlignment.Top;
+                    line.StrokeThickness = 2;
 
                     // The line is added before the arrowhead so the head draws on top of it.
-                    chartDefinition.Parent.Children.Add(linie);
+                    chartDefinition.Parent.Children.Add(line);
 
                     // The arrowhead is a closed triangle from the end point: for a Left entry with
                     // end at 100,50 the corners are 100,50, 92,42, 92,58 and back to 100,50.
                     PolyLineSegment polyLineSegment = new PolyLineSegment();
-                    polyLineSegment.Points.Add(new Point(linie.X2, linie.Y2));
+                    polyLineSegment.Points.Add(new Point(line.X2, line.Y2));
                     if (targetEdge == "Left")
                     {
-                        polyLineSegment.Points.Add(new Point(linie.X2 - 8, linie.Y2 - 8));
-                        polyLineSegment.Points.Add(new Point(linie.X2 - 8, linie.Y2 + 8));
+                        polyLineSegment.Points.Add(new Point(line.X2 - 8, line.Y2 - 8));
+                        polyLineSegment.Points.Add(new Point(line.X2 - 8, line.Y2 + 8));
                     }
                     else if (targetEdge == "Right")
                     {
-                        polyLineSegment.Points.Add(new Point(linie.X2 + 8, linie.Y2 - 8));
-                        polyLineSegment.Points.Add(new Point(linie.X2 + 8, linie.Y2 + 8));
+                        polyLineSegment.Points.Add(new Point(line.X2 + 8, line.Y2 - 8));
+                        polyLineSegment.Points.Add(new Point(line.X2 + 8, line.Y2 + 8));
                     }
                     else if (targetEdge == "Top")
                     {
-                        polyLineSegment.Points.Add(new Point(linie.X2 - 8, linie.Y2 - 8));
-                        polyLineSegment.Points.Add(new Point(linie.X2 + 8, linie.Y2 - 8));
+                        polyLineSegment.Points.Add(new Point(line.X2 - 8, line.Y2 - 8));
+                        polyLineSegment.Points.Add(new Point(line.X2 + 8, line.Y2 - 8));
                     }
                     else if (targetEdge == "Bottom")
                     {
-                        polyLineSegment.Points.Add(new Point(linie.X2 - 8, linie.Y2 + 8));
-                        polyLineSegment.Points.Add(new Point(linie.X2 + 8, linie.Y2 + 8));
+                        polyLineSegment.Points.Add(new Point(line.X2 - 8, line.Y2 + 8));
+                        polyLineSegment.Points.Add(new Point(line.X2 + 8, line.Y2 + 8));
                     }
                     // Repeating the tip point closes the triangle so Fill covers it.
-                    polyLineSegment.Points.Add(new Point(linie.X2, linie.Y2));
+                    polyLineSegment.Points.Add(new Point(line.X2, line.Y2));
 
                     PathFigure pathFigure = new PathFigure();
                     pathFigure.Segments.Add(polyLineSegment);

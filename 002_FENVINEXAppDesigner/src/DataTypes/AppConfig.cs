@@ -34,7 +34,7 @@ namespace FENVINEX.AppDesigner.DataTypes
             return bool.Parse(GetValueAsString(parameter));
         }
 
-        public int GetValueToInt(string parameter)
+        public int GetValueAsInt(string parameter)
         {
             return int.Parse(GetValueAsString(parameter));
         }

@@ -41,35 +41,35 @@ namespace FENVINEX.AppDesigner.Logic
             }
 
             Dictionary<string, string> configValues = GetConfigValues(_AppConfigLines, _AppConfigMap);
-            AppConfig tAppConfig = new AppConfig(configValues);
-            tAppConfig.PropertyChanged += new PropertyChangedEventHandler(tAppConfig_PropertyChanged);
+            AppConfig appConfig = new AppConfig(configValues);
+            appConfig.PropertyChanged += new PropertyChangedEventHandler(AppConfig_PropertyChanged);
 
-            return tAppConfig;
+            return appConfig;
         }
 
         /// <summary>
         /// Rebuilds just the changed line, keeping its trailing comment text.
         /// </summary>
-        private void tAppConfig_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        private void AppConfig_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (_AppConfigMap.ContainsKey(e.PropertyName))
             {
                 int lineNo = _AppConfigMap[e.PropertyName];
-                string s = _AppConfigLines[lineNo];
-                string s2 = s.Replace(e.PropertyName + ":", string.Empty);
-                string[] altText = s2.Split(new string[] { "//", }, StringSplitOptions.None);
+                string line = _AppConfigLines[lineNo];
+                string valueAndComment = line.Replace(e.PropertyName + ":", string.Empty);
+                string[] parts = valueAndComment.Split(new string[] { "//", }, StringSplitOptions.None);
 
                 // Requires a "//" comment on every setting line; without one, index 1 does not
                 // exist and this throws.
-                string text = altText[1].Trim();
+                string comment = parts[1].Trim();
                 AppConfig app = (AppConfig)sender;
-                string newLine = string.Format("{0}: {1} // {2}", e.PropertyName, app.GetValueAsString(e.PropertyName), text);
+                string newLine = string.Format("{0}: {1} // {2}", e.PropertyName, app.GetValueAsString(e.PropertyName), comment);
                 _AppConfigLines[lineNo] = newLine;
 
                 // Writes on a new thread so the caller is not blocked; the lock keeps overlapping
                 // writes from interleaving.
-                Thread tThread = new Thread(() => WriteAppConfigValues());
-                tThread.Start();
+                Thread writeThread = new Thread(() => WriteAppConfigValues());
+                writeThread.Start();
             }
         }
 
@@ -97,10 +97,10 @@ namespace FENVINEX.AppDesigner.Logic
             foreach (string parameter in appConfigMap.Keys)
             {
                 int lineNo = appConfigMap[parameter];
-                string s = appConfigText[lineNo];
-                string s2 = s.Replace(parameter + ":", string.Empty);
-                string[] altText = s2.Split(new string[] { "//", }, StringSplitOptions.None);
-                appConfigValues.Add(parameter, altText[0].Trim());
+                string line = appConfigText[lineNo];
+                string valueAndComment = line.Replace(parameter + ":", string.Empty);
+                string[] parts = valueAndComment.Split(new string[] { "//", }, StringSplitOptions.None);
+                appConfigValues.Add(parameter, parts[0].Trim());
             }
 
             return appConfigValues;

@@ -13,7 +13,7 @@ namespace FENVINEX.AppDesigner.Logic
     /// </summary>
     public class BackgroundScheduler
     {
-        DateTime _ModDat;
+        DateTime _LastChangeTime;
         string _ChangedText;
         System.Timers.Timer _TimeToCheckTimer;
 
@@ -21,7 +21,7 @@ namespace FENVINEX.AppDesigner.Logic
 
         public BackgroundScheduler()
         {
-            _ModDat = DateTime.Now;
+            _LastChangeTime = DateTime.Now;
             _ChangedText = null;
             // Checks every 500 ms, so a pause is detected between 2.0 and about 2.5 seconds after
             // the last change.
@@ -36,7 +36,7 @@ namespace FENVINEX.AppDesigner.Logic
         private void TimeToCheckTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
             var currentTime = DateTime.Now;
-            var span = currentTime.Subtract(_ModDat);
+            var span = currentTime.Subtract(_LastChangeTime);
             // Empty text is never emitted; the timer keeps running until non-empty text has been
             // idle long enough.
             if (span.TotalSeconds > 2.0 && !string.IsNullOrEmpty(_ChangedText))
@@ -62,10 +62,10 @@ namespace FENVINEX.AppDesigner.Logic
         /// </summary>
         public void In_DocumentChanged(string text)
         {
-            _ModDat = DateTime.Now;
+            _LastChangeTime = DateTime.Now;
             _ChangedText = text;
 
-            // Start timer checking for used stopped typing.
+            // Start timer checking for user stopped typing.
             if (!_TimeToCheckTimer.Enabled) _TimeToCheckTimer.Start();
         }
     }

@@ -19,7 +19,7 @@ namespace FENVINEX.AppDesigner.Logic
             FDLTabReplacer tabReplacer = new FDLTabReplacer();
             FDLFlowDefinitionsParser readFDLFlowDefinitions = new FDLFlowDefinitionsParser();
             FDLRemarkDefinitionsParser readFDLRemarkDefinitions = new FDLRemarkDefinitionsParser();
-            FDLStepDefinitionsParser readFDLCallStepDefinitions = new FDLStepDefinitionsParser();
+            FDLStepDefinitionsParser readFDLStepDefinitions = new FDLStepDefinitionsParser();
             FDLInterfaceDefinitionsParser readFDLInterfaceDefinitions = new FDLInterfaceDefinitionsParser();
             FDLWireDefinitionsParser readFDLWireDefinitions = new FDLWireDefinitionsParser();
             FDLAttributeDefinitionsParser readFDLAttributeDefinitions = new FDLAttributeDefinitionsParser();
@@ -27,8 +27,8 @@ namespace FENVINEX.AppDesigner.Logic
             // with tab replacement.
             tabReplacer.Out_Output += readFDLFlowDefinitions.In_Input;
             readFDLFlowDefinitions.Out_Output += readFDLRemarkDefinitions.In_Input;
-            readFDLRemarkDefinitions.Out_Output += readFDLCallStepDefinitions.In_Input;
-            readFDLCallStepDefinitions.Out_Output += readFDLInterfaceDefinitions.In_Input;
+            readFDLRemarkDefinitions.Out_Output += readFDLStepDefinitions.In_Input;
+            readFDLStepDefinitions.Out_Output += readFDLInterfaceDefinitions.In_Input;
             readFDLInterfaceDefinitions.Out_Output += readFDLWireDefinitions.In_Input;
             readFDLWireDefinitions.Out_Output += readFDLAttributeDefinitions.In_Input;
             readFDLAttributeDefinitions.Out_Output += In_StepFinished;

@@ -15,7 +15,7 @@ namespace FENVINEX.AppDesigner.Controls
     /// </summary>
     public class CloseableTabItem : TabItem
     {
-        private bool _InSetContextText = false;
+        private bool _InSetContentText = false;
         private bool _ContentTextChanged;
         private string _Title = "TabItem";
         private TextEditor _ContentEditor;
@@ -45,7 +45,7 @@ namespace FENVINEX.AppDesigner.Controls
         {
             // Text assigned through ContentText is not a user edit and must not set the changed
             // flag.
-            if (!_InSetContextText)
+            if (!_InSetContentText)
             {
                 ContentTextChanged = true;
                 SetTitle();
@@ -113,9 +113,9 @@ namespace FENVINEX.AppDesigner.Controls
             {
                 // Guard flag around the assignment so the TextChanged handler ignores this
                 // programmatic update.
-                _InSetContextText = true;
+                _InSetContentText = true;
                 _ContentEditor.Text = value;
-                _InSetContextText = false;
+                _InSetContentText = false;
             }
         }
 

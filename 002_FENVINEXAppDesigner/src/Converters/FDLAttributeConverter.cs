@@ -68,10 +68,10 @@ namespace FENVINEX.AppDesigner.Converters
         {
             if (attributes.ContainsKey("Size"))
             {
-                var sizeA = attributes["Size"].Value;
-                var values = sizeA.Split(new string[] { ",", }, StringSplitOptions.None);
-                control.Width = FDLAttributeConverter.ToDouble(values[0], defaultWidth);
-                if (values.Length > 1) control.Height = FDLAttributeConverter.ToDouble(values[1], defaultHeight);
+                var size = attributes["Size"].Value;
+                var values = size.Split(new string[] { ",", }, StringSplitOptions.None);
+                control.Width = ToDouble(values[0], defaultWidth);
+                if (values.Length > 1) control.Height = ToDouble(values[1], defaultHeight);
                 else control.Height = defaultHeight;
             }
             else

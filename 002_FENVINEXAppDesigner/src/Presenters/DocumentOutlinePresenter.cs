@@ -95,7 +95,7 @@ namespace FENVINEX.AppDesigner.Presenters
                             if (child.IsSubFlowStep)
                             {
 
-                                TreeViewItem item2 = new TreeViewItem();
+                                TreeViewItem childItem = new TreeViewItem();
 
                                 string header;
 
@@ -106,20 +106,20 @@ namespace FENVINEX.AppDesigner.Presenters
                                 else
                                     header = child.TypeName;
 
-                                item2.Header = header;
-                                item2.Tag = child;
-                                item2.FontWeight = FontWeights.Normal;
-                                item2.Items.Add(_DummyNode);
-                                item.Items.Add(item2);
+                                childItem.Header = header;
+                                childItem.Tag = child;
+                                childItem.FontWeight = FontWeights.Normal;
+                                childItem.Items.Add(_DummyNode);
+                                item.Items.Add(childItem);
 
-                                item2.Expanded += new RoutedEventHandler(TreeViewItem_Expanded);
+                                childItem.Expanded += new RoutedEventHandler(TreeViewItem_Expanded);
                                 // Expanding at once loads the whole nesting recursively; a flow
                                 // that already stands above it stays collapsed, so a flow that
                                 // contains itself is not expanded without end.
                                 bool isAncestor = false;
                                 for (TreeViewItem parent = item; parent != null; parent = parent.Parent as TreeViewItem)
                                     if (((FDLStepDefinition)parent.Tag).TypeName == child.TypeName) isAncestor = true;
-                                item2.IsExpanded = !isAncestor;
+                                childItem.IsExpanded = !isAncestor;
                             }
                         }
                     }

@@ -76,7 +76,7 @@ namespace FENVINEX.AppDesigner.Presenters
                         // 12-character match at 40 resumes at 52.
                         exceptionPos += length;
                     }
-                };
+                }
                 
                 // If no match lies on the reported line, the editor is only scrolled and nothing
                 // is selected.
@@ -91,14 +91,14 @@ namespace FENVINEX.AppDesigner.Presenters
         {
             // Patterns are tried in this order with the first match winning; the bare name comes
             // last as a fallback.
-            List<string> searchBlack = new List<string>();
-            searchBlack.Add("FlowDefinition: " + flowDefinition.Name + " ");
-            searchBlack.Add("FlowDefinition:" + flowDefinition.Name + " ");
-            searchBlack.Add("FlowDefinition: " + flowDefinition.Name + "{");
-            searchBlack.Add("FlowDefinition: " + flowDefinition.Name + " {");
-            searchBlack.Add(flowDefinition.Name);
+            List<string> searchPatterns = new List<string>();
+            searchPatterns.Add("FlowDefinition: " + flowDefinition.Name + " ");
+            searchPatterns.Add("FlowDefinition:" + flowDefinition.Name + " ");
+            searchPatterns.Add("FlowDefinition: " + flowDefinition.Name + "{");
+            searchPatterns.Add("FlowDefinition: " + flowDefinition.Name + " {");
+            searchPatterns.Add(flowDefinition.Name);
 
-            int flowDefinitionPos = GetLastIndex(_Document.Text, searchBlack);
+            int flowDefinitionPos = GetFirstFoundIndex(_Document.Text, searchPatterns);
 
             if (flowDefinitionPos == -1)
                 MainWindow.Instance.textEditor.ScrollToHome();
@@ -109,8 +109,8 @@ namespace FENVINEX.AppDesigner.Presenters
 
                 if (flowDefinitionNamePos != -1)
                 {
-                    string textBeforeException = _Document.Text.Substring(0, flowDefinitionPos);
-                    int lineNumber = StringEx.CountInText(textBeforeException, Environment.NewLine) + 1;
+                    string textBeforeFlowDefinition = _Document.Text.Substring(0, flowDefinitionPos);
+                    int lineNumber = StringEx.CountInText(textBeforeFlowDefinition, Environment.NewLine) + 1;
 
                     MainWindow.Instance.textEditor.ScrollToLine(lineNumber);
                     MainWindow.Instance.textEditor.Select(flowDefinitionNamePos, flowDefinition.Name.Length);
@@ -122,7 +122,7 @@ namespace FENVINEX.AppDesigner.Presenters
         /// Returns the position of the first pattern in the list that occurs anywhere in the text,
         /// or -1 when none do.
         /// </summary>
-        private int GetLastIndex(string text, IEnumerable<string> values)
+        private int GetFirstFoundIndex(string text, IEnumerable<string> values)
         {
             foreach (string value in values)
             {

@@ -20,7 +20,7 @@ namespace FENVINEX.AppDesigner.Presenters
 
         public StepsPresenter()
         {
-            MainWindow.Instance.listViewComponents.SelectionChanged += new SelectionChangedEventHandler(_ComponentsListView_SelectionChanged);
+            MainWindow.Instance.listViewComponents.SelectionChanged += new SelectionChangedEventHandler(listViewComponents_SelectionChanged);
             MainWindow.Instance.textBoxComponentsFilter.KeyDown += new KeyEventHandler(textBoxComponentsFilter_KeyDown);
         }
 
@@ -62,7 +62,7 @@ namespace FENVINEX.AppDesigner.Presenters
 
         }
 
-        private void _ComponentsListView_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void listViewComponents_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             if (MainWindow.Instance.listViewComponents.SelectedItems.Count == 1)
             {
@@ -93,11 +93,11 @@ namespace FENVINEX.AppDesigner.Presenters
 
             var filter = MainWindow.Instance.textBoxComponentsFilter.Text.ToUpper();
             // Double spaces yield empty words, which match every item.
-            var filterSplitted = filter.Split(' ');
+            var filterWords = filter.Split(' ');
 
             bool hit = true;
 
-            foreach (string searchText in filterSplitted)
+            foreach (string searchText in filterWords)
             {
 
                 if (itemValue.Contains(searchText) == false)

@@ -11,11 +11,11 @@ namespace FENVINEX.AppDesigner.Presenters
 {
     public class UsagePresenter : IInitialize
     {
-        public void In_Input(IEnumerable<FDLFlowDefinition> boardDefinitions)
+        public void In_Input(IEnumerable<FDLFlowDefinition> flowDefinitions)
         {
             // Replaces the list's items; the sort added in Initialize stays on the view and
             // applies to the new source.
-            MainWindow.Instance.listUsage.ItemsSource = boardDefinitions;
+            MainWindow.Instance.listUsage.ItemsSource = flowDefinitions;
         }
 
         public event Action<FDLFlowDefinition> Out_FlowSelected;
